@@ -73,6 +73,7 @@ public class GamePlay : MonoBehaviour {
 		fail.SetActive (false);
 		pause.SetActive (false);
 		positionChanged = false;
+		CarParked.parked = 0;
 		totalScore = PlayerPrefs.GetInt ("Score");
 		for(int i=0;i<arrows.Length;i++){
 			arrows[i].SetActive(false);
@@ -322,19 +323,19 @@ public class GamePlay : MonoBehaviour {
 				parkIndex=11;
 			}
 			if(MadLevel.arguments=="7"){
-				vehicleIndex=0;
+				vehicleIndex=2;
 				parkIndex=3;
 			}
 			if(MadLevel.arguments=="8"){
-				vehicleIndex=1;
+				vehicleIndex=3;
 				parkIndex=5;
 			}
 			if(MadLevel.arguments=="9"){
-				vehicleIndex=2;
+				vehicleIndex=4;
 				parkIndex=7;
 			}
 			if(MadLevel.arguments=="10"){
-				vehicleIndex=3;
+				vehicleIndex=5;
 				parkIndex=9;
 			}
 			if(MadLevel.arguments=="11"){
@@ -437,6 +438,7 @@ public class GamePlay : MonoBehaviour {
 		Time.timeScale = 1;
 	}
 	public void Rate(){
+		Application.OpenURL ("https://play.google.com/store/apps/details?id=com.lorletor.hill.car.transport");
 	}
 	public void Restart(){
 		Time.timeScale = 1;
