@@ -130,7 +130,8 @@ public static class Program {
 			MadLevel.LoadLevelByName (rest);
 			break;
 		case "trigger":
-			Find (names [0]).SendMessage ("OnTriggerEnter", Find (names [1]).GetComponent<Collider> () ?? Find (names [1]).AddComponent<Collider> ());
+			GameObject other = Find (names [1]);
+			Find (names [0]).SendMessage ("OnTriggerEnter", other.GetComponent<Collider> () ?? other.AddComponent<Collider> ());
 			break;
 		case "collide":
 		case "leave":

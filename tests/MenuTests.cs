@@ -45,7 +45,6 @@ public class MenuTests {
 		Assert.False (Engine.quit);
 		Run ("click Yes");
 		Assert.True (Engine.quit);
-		Engine.quit = false;
 	}
 
 	[Fact]

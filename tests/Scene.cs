@@ -31,6 +31,7 @@ static class Scene {
 	static void Reset (bool boostPurchased) {
 		Scenes.Register ();
 		Engine.log.Clear ();
+		Engine.quit = false;
 		PlayerPrefs.DeleteAll ();
 		Time.timeScale = 1;
 		AudioListener.volume = 1;
