@@ -294,10 +294,10 @@ public class GamePlay : MonoBehaviour {
 		}
 		score.text = PlayerPrefs.GetInt ("Score").ToString ();
 		// This maps the level to the vehicle to unload and its second parking spot. The second
-		// spot is always odd. parking[parkIndex-1] is hidden, and for levels 1-6 that is the spot
-		// shown in Start.
+		// spot is always odd. The spot shown in Start is hidden first.
 		if (parked) {
 			positionChanged=true;
+			parking[parkIndex].SetActive(false);
 			if (MadLevel.arguments == "1") {
 					vehicleIndex=0;
 				parkIndex=1;
@@ -380,7 +380,7 @@ public class GamePlay : MonoBehaviour {
 		}
 		// Time.timeScale 0 stops physics and the countdown while the panel is up.
 		if (levelCompleteTriq) {	
-			successScore.text=totalScore.ToString();
+			successScore.text=PlayerPrefs.GetInt ("Score").ToString ();
 			levelCompleteTriq=false;
 			Players [inappurchase.count].GetComponent<Rigidbody> ().constraints = RigidbodyConstraints.FreezeAll;
 			success.SetActive(true);
@@ -390,7 +390,7 @@ public class GamePlay : MonoBehaviour {
 
 		}
 		if (levelFailedTriq) {
-			failedScore.text=totalScore.ToString();
+			failedScore.text=PlayerPrefs.GetInt ("Score").ToString ();
 			levelFailedTriq=false;
 			Time.timeScale=0;
 			Players [inappurchase.count].GetComponent<Rigidbody> ().constraints = RigidbodyConstraints.FreezeAll;

@@ -71,6 +71,7 @@ public class MainMenu : MonoBehaviour {
 	}
 	public void Now(){
 		Application.OpenURL ("https://play.google.com/store/apps/details?id=com.lorletor.hill.car.transport");
+		mainPanel.SetActive (true);
 		ratePanel.SetActive (false);
 	}
 	public void CloseRatePanel(){

@@ -4,6 +4,7 @@ public class TruckScript : MonoBehaviour {
 	GamePlay play;
 	GamePlay car;
 	CarParked obj;
+	int roads;
 	// Use this for initialization
 	void Start () {
 		play = FindObjectOfType (typeof(GamePlay))as GamePlay;
@@ -37,18 +38,18 @@ public class TruckScript : MonoBehaviour {
 				}
 	}
 	/// <summary>
-	/// onTrack follows contact with objects tagged "road".
+	/// onTrack stays true while the truck touches any object tagged "road".
 	/// </summary>
 	public void OnCollisionEnter(Collision col){
 		if (col.gameObject.tag == "road") {
 			
-						play.onTrack = true;
+						play.onTrack = ++roads > 0;
 
 				}
 	}
 	public void OnCollisionExit(Collision col){
 		if (col.gameObject.tag == "road") {
-			play.onTrack = false;		
+			play.onTrack = --roads > 0;		
 		}
 	}
 }

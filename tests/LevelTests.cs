@@ -61,7 +61,7 @@ public class LevelTests {
 		Assert.Equal (new[] { 5 }, Scene.Shown (play.parking));
 		Assert.Equal (MathF.Atan2 (50, 100) * 180 / MathF.PI, play.arrows [2].transform.rotation.eulerAngles.y, 3);
 
-		play.totalScore = 40;
+		PlayerPrefs.SetInt ("Score", 40);
 		Run ("trigger spot5 car2");
 		Assert.True (play.success.activeSelf);
 		Assert.Equal ("40", play.successScore.text);

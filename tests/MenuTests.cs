@@ -51,11 +51,12 @@ public class MenuTests {
 	public void RateOpensTheStorePage () {
 		Run ("click RateUs");
 		Assert.True (menu.ratePanel.activeSelf && !menu.mainPanel.activeSelf);
+		Run ("click CloseRatePanel");
+		Assert.True (menu.mainPanel.activeSelf && !menu.ratePanel.activeSelf);
+		Run ("click Exit");
 		Run ("click Now");
 		Assert.Contains ("url https://play.google.com/store/apps/details?id=com.lorletor.hill.car.transport", Engine.log);
-		Assert.False (menu.ratePanel.activeSelf);
-		Run ("click CloseRatePanel");
-		Assert.True (menu.mainPanel.activeSelf);
+		Assert.True (menu.mainPanel.activeSelf && !menu.ratePanel.activeSelf);
 	}
 
 	[Fact]
