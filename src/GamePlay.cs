@@ -240,14 +240,14 @@ public class GamePlay : MonoBehaviour {
 	{
 		temp -= Time.deltaTime;
 		sec = Mathf.FloorToInt (temp);
-		float hours = seconds % 60;
+		float secs = seconds % 60;
 		float minutes= Mathf.Floor((seconds % 3600) / 60);
-		float seconds2= Mathf.Floor(seconds/ 3600);
+		float hours= Mathf.Floor(seconds/ 3600);
 		
 		//adjust hours,min and sec values and store in a string
-		string HoursResult=(seconds2 == 0 ? string.Empty : doubleDigitFormat ((uint)seconds2)+":");
+		string HoursResult=(hours == 0 ? string.Empty : doubleDigitFormat ((uint)hours)+":");
 		string MinutesResult = minutes>0?doubleDigitFormat((uint)minutes):"00";
-		string SecondsResult = hours > 0 ? ":"+ doubleDigitFormat((uint)hours): ":00";
+		string SecondsResult = secs > 0 ? ":"+ doubleDigitFormat((uint)secs): ":00";
 		
 		//return the string
 		return HoursResult+MinutesResult+SecondsResult;
