@@ -17,7 +17,7 @@ public class CarParked : MonoBehaviour {
 		if (System.Array.IndexOf (play.vehicles, col.gameObject) < 0 || !car.enabled)
 			return;
 		if (parked == 1) {
-			GamePlay.levelCompleteTriq = true;
+			GamePlay.levelCompleteTrig = true;
 			return;
 		}
 		GameObject truck = play.Players [inappurchase.count];

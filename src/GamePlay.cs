@@ -38,8 +38,8 @@ public class GamePlay : MonoBehaviour {
 	/// Update shows the matching panel and then clears the flag, so a panel and pause are set up
 	/// once per raise.
 	/// </summary>
-	public static bool levelCompleteTriq;
-	public static bool levelFailedTriq;
+	public static bool levelCompleteTrig;
+	public static bool levelFailedTrig;
 	public GameObject success;
 	public GameObject fail;
 	public GameObject pause;
@@ -283,14 +283,14 @@ public class GamePlay : MonoBehaviour {
 			Adstrig=true;
 				}
 		if (timeLeft<=0) {
-			levelFailedTriq=true;		
+			levelFailedTrig=true;		
 		}
 
 		time.text = convertToHHMMSS (temp);
 		// Once the clock reaches zero, the display is pinned to "00:00" and the level fails.
 		if (temp <= 0) {
 			time.text="00:00";
-			levelFailedTriq=true;
+			levelFailedTrig=true;
 		}
 		score.text = PlayerPrefs.GetInt ("Score").ToString ();
 		// This maps the level to the vehicle to unload and its second parking spot. The second
@@ -379,9 +379,9 @@ public class GamePlay : MonoBehaviour {
 			anim[inappurchase.count].Play("Close");
 		}
 		// Time.timeScale 0 stops physics and the countdown while the panel is up.
-		if (levelCompleteTriq) {	
+		if (levelCompleteTrig) {	
 			successScore.text=PlayerPrefs.GetInt ("Score").ToString ();
-			levelCompleteTriq=false;
+			levelCompleteTrig=false;
 			Players [inappurchase.count].GetComponent<Rigidbody> ().constraints = RigidbodyConstraints.FreezeAll;
 			success.SetActive(true);
 			Time.timeScale=0;
@@ -389,9 +389,9 @@ public class GamePlay : MonoBehaviour {
 			MarkLevelCompleted();
 
 		}
-		if (levelFailedTriq) {
+		if (levelFailedTrig) {
 			failedScore.text=PlayerPrefs.GetInt ("Score").ToString ();
-			levelFailedTriq=false;
+			levelFailedTrig=false;
 			Time.timeScale=0;
 			Players [inappurchase.count].GetComponent<Rigidbody> ().constraints = RigidbodyConstraints.FreezeAll;
 			fail.SetActive (true);		
@@ -405,7 +405,7 @@ public class GamePlay : MonoBehaviour {
 			if (progressBar.fillAmount<=0.25)
 				progressBar.color=Color.red;
 			if(progressBar.fillAmount<=0){
-				levelFailedTriq=true;	
+				levelFailedTrig=true;	
 			}
 		}
 	}

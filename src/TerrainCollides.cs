@@ -18,14 +18,14 @@ public class TerrainCollides : MonoBehaviour {
 	{
 		if (col.gameObject.tag == "Player") {
 						print ("Terrain Trigger");
-						     GamePlay.levelFailedTriq=true;	
+						     GamePlay.levelFailedTrig=true;	
 			}
 	}
 	void OnCollisionEnter(Collision col)
 	{
 		if (col.gameObject.tag == "Player") {
 			print ("Terrain Collision");
-			GamePlay.levelFailedTriq=true;	
+			GamePlay.levelFailedTrig=true;	
 		}
 	}
 }

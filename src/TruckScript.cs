@@ -34,7 +34,7 @@ public class TruckScript : MonoBehaviour {
 	if (col.gameObject.tag == "Enemy") {
 			print ("enemy");
 			GamePlay.damage=true;
-			GamePlay.levelFailedTriq=true;
+			GamePlay.levelFailedTrig=true;
 				}
 	}
 	/// <summary>
