@@ -19,7 +19,7 @@ public class GamePlay : MonoBehaviour {
 	public GameObject trailer2;
 	private RCCCarCamera target;
 	private float timeLeft = 500f;
-	private float temp=500f;
+	private float countdown=500f;
 	public Rigidbody[] rigidBodies;
 	/// <summary>
 	/// TruckScript sets this when the truck enters a "p1" trigger. Update clears it before handing
@@ -232,14 +232,14 @@ public class GamePlay : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Each call also lowers temp by one frame's delta, so the countdown advances only while Update
+	/// Each call also lowers countdown by one frame's delta, so it advances only while Update
 	/// calls this. A timeScale of 0 stops the clock. Example: 500 gives "08:20", and 3725 gives
 	/// "01:02:05". The hour part is left out when it is zero.
 	/// </summary>
 	public string convertToHHMMSS(float seconds)
 	{
-		temp -= Time.deltaTime;
-		sec = Mathf.FloorToInt (temp);
+		countdown -= Time.deltaTime;
+		sec = Mathf.FloorToInt (countdown);
 		float secs = seconds % 60;
 		float minutes= Mathf.Floor((seconds % 3600) / 60);
 		float hours= Mathf.Floor(seconds/ 3600);
@@ -286,9 +286,9 @@ public class GamePlay : MonoBehaviour {
 			levelFailedTrig=true;		
 		}
 
-		time.text = convertToHHMMSS (temp);
+		time.text = convertToHHMMSS (countdown);
 		// Once the clock reaches zero, the display is pinned to "00:00" and the level fails.
-		if (temp <= 0) {
+		if (countdown <= 0) {
 			time.text="00:00";
 			levelFailedTrig=true;
 		}
